@@ -40,7 +40,7 @@ internal sealed class _SmallBasicProgram {
     internal static void _Main() {
         Microsoft.SmallBasic.Library.Internal.SmallBasicApplication.BeginProgram();
         Microsoft.SmallBasic.Library.GraphicsWindow.@Title = "The Factory Game";
-        imagepath = "D:\\Small Basic\\map.png";
+        imagepath = "map.png";
         image = Microsoft.SmallBasic.Library.ImageList.LoadImage(imagepath);
         width = Microsoft.SmallBasic.Library.ImageList.GetWidthOfImage(imagepath);
         height = Microsoft.SmallBasic.Library.ImageList.GetHeightOfImage(imagepath);
@@ -101,7 +101,7 @@ internal sealed class _SmallBasicProgram {
                     nfact = (nfact + 1);
                     money = (money - price);
                     factory = Microsoft.SmallBasic.Library.Controls.AddButton("", xm1, ym1);
-                    LitDev.LDShapes.SetImage(factory, "D:\\Small Basic\\factory3.png");
+                    LitDev.LDShapes.SetImage(factory, "factory3.png");
                     pos = Microsoft.SmallBasic.Library.Primitive.SetArrayValue(Microsoft.SmallBasic.Library.Primitive.SetArrayValue(xm1, Microsoft.SmallBasic.Library.Primitive.GetArrayValue(pos, i), "xpos"), pos, i);
                     pos = Microsoft.SmallBasic.Library.Primitive.SetArrayValue(Microsoft.SmallBasic.Library.Primitive.SetArrayValue(ym1, Microsoft.SmallBasic.Library.Primitive.GetArrayValue(pos, i), "ypos"), pos, i);
                     i = (i + 1);
@@ -139,7 +139,7 @@ internal sealed class _SmallBasicProgram {
         }
         else {
             if ((building == "false")) {
-                factorywhere = Microsoft.SmallBasic.Library.Shapes.AddImage("D:\\Small Basic\\factory3.png");
+                factorywhere = Microsoft.SmallBasic.Library.Shapes.AddImage("factory3.png");
                 LitDev.LDShapes.ReSize(factorywhere, 48, 48);
                 xm = Microsoft.SmallBasic.Library.GraphicsWindow.MouseX;
                 ym = Microsoft.SmallBasic.Library.GraphicsWindow.MouseY;
@@ -166,7 +166,7 @@ internal sealed class _SmallBasicProgram {
         }
         else {
             if ((building == "false")) {
-                factorywhere = Microsoft.SmallBasic.Library.Shapes.AddImage("C:\\Users\\player\\Downloads\\SideScroller\\SideScroller\\Elevator1.PNG");
+                factorywhere = Microsoft.SmallBasic.Library.Shapes.AddImage("Elevator1.PNG");
                 xm = Microsoft.SmallBasic.Library.GraphicsWindow.MouseX;
                 ym = Microsoft.SmallBasic.Library.GraphicsWindow.MouseY;
                 building = "true";

@@ -79,9 +79,9 @@ internal sealed class _SmallBasicProgram {
             money = (money + (nfact * 10000));
             Microsoft.SmallBasic.Library.Controls.Remove(moneybutt);
             Microsoft.SmallBasic.Library.Controls.Remove(timebutt);
+            time = 5;
             timebutt = Microsoft.SmallBasic.Library.Controls.AddButton((("Next payout in: " + time) + ""), 290, 700);
             moneybutt = Microsoft.SmallBasic.Library.Controls.AddButton("£" + money, 410, 700);
-            time = 1;
         }
     }
     internal static void ontick() {

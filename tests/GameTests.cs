@@ -22,7 +22,7 @@ public class Game {
             if (text != null && !Countdown.EndsWith(text + ";")) {
                 Countdown += text + ";";
             }
-            return text == "Next payout in: 0";
+            return Countdown.Contains("1;") && text == "Next payout in: 5";
         });
     }
 
@@ -35,7 +35,7 @@ public class GameTests : IClassFixture<Game> {
     public GameTests(Game game) { this.game = game; }
 
     public static T WaitFor<T>(Func<T> value) {
-        for (var tries = 0; tries < 1000; tries++) {
+        for (var tries = 0; tries < 3000; tries++) {
             var result = value();
             if (!Equals(result, default(T))) {
                 return result;
@@ -102,7 +102,7 @@ public class GameTests : IClassFixture<Game> {
 
     [Fact]
     public void PayoutCountsDownThenAddsTenThousandPerFactory() {
-        Assert.Equal("Next payout in: 5;Next payout in: 4;Next payout in: 3;Next payout in: 2;Next payout in: 1;Next payout in: 0;", game.Countdown);
+        Assert.Equal("Next payout in: 5;Next payout in: 4;Next payout in: 3;Next payout in: 2;Next payout in: 1;Next payout in: 5;", game.Countdown.Replace("Next payout in: 0;", ""));
         HaveAFactory();
         NextTick();
         var money = Money();

@@ -65,7 +65,7 @@ internal sealed class _SmallBasicProgram {
         price = 100000;
         Microsoft.SmallBasic.Library.Timer.@Interval = 300;
         time = 5;
-        timebutt = Microsoft.SmallBasic.Library.Controls.AddButton((("Next payout in: " + time) + ""), 290, 700);
+        timebutt = Microsoft.SmallBasic.Library.Controls.AddButton("Next payout in: " + time, 290, 700);
         runbutt = Microsoft.SmallBasic.Library.Controls.AddButton("run", 100, 100);
         i = 1;
         Microsoft.SmallBasic.Library.Timer.Tick += new Microsoft.SmallBasic.Library.SmallBasicCallback(ontick);
@@ -80,7 +80,7 @@ internal sealed class _SmallBasicProgram {
             Microsoft.SmallBasic.Library.Controls.Remove(moneybutt);
             Microsoft.SmallBasic.Library.Controls.Remove(timebutt);
             time = 5;
-            timebutt = Microsoft.SmallBasic.Library.Controls.AddButton((("Next payout in: " + time) + ""), 290, 700);
+            timebutt = Microsoft.SmallBasic.Library.Controls.AddButton("Next payout in: " + time, 290, 700);
             moneybutt = Microsoft.SmallBasic.Library.Controls.AddButton("£" + money, 410, 700);
         }
     }
@@ -88,7 +88,7 @@ internal sealed class _SmallBasicProgram {
         Microsoft.SmallBasic.Library.Timer.Pause();
         time = (time - 1);
         Microsoft.SmallBasic.Library.Controls.Remove(timebutt);
-        timebutt = Microsoft.SmallBasic.Library.Controls.AddButton((("Next payout in: " + time) + ""), 290, 700);
+        timebutt = Microsoft.SmallBasic.Library.Controls.AddButton("Next payout in: " + time, 290, 700);
         addmoney();
         Microsoft.SmallBasic.Library.Timer.Resume();
     }
